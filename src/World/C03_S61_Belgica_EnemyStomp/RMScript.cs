@@ -7,7 +7,160 @@ using System.Linq;
 /// </summary>
 public partial class RMScript : RandomMap
 {
+    #region EQUAL FOOTING
+
+    void setBaselineMapSizeArray(int maxTeam)
+    {
+        float teamScale = 1f;
+        switch (maxTeam)
+        {
+            case 1:
+                teamScale = baselineMapSizeScaleTeamOfOne;
+                break;
+            case 2:
+                teamScale = baselineMapSizeScaleTeamOfTwo;
+                break;
+            case 3:
+                teamScale = baselineMapSizeScaleTeamOfThree;
+                break;
+            case 4:
+                teamScale = baselineMapSizeScaleTeamOfFour;
+                break;
+        }
+
+        mapSizeArray = new int[] { 
+            (int)(baselineMapSizeBaseSmall*teamScale), (int)(baselineMapSizeBaseMedium*teamScale), 
+            (int)(baselineMapSizeBaseLarge*teamScale), (int)(baselineMapSizeBaseHuge*teamScale) };
+    }
+
+    void setBaselineMapTerrain()
+    {
+        GetRandomTerrain(true, null);
+
+        SetMapElevationParameters(ElevationType.ELEVATION_HILLS, 0.01f, 7, 0.5f, 8.0f);
+        InitializeAsLandWithMix(baseMix, 5f, 0.0f);
+
+        // Force tree types in the terrain build to avoid seeing snow if not desired
+        SetMapType("grass");
+        SetMapType("land");
+    }
+
+    void createBaselineMapShort(RMScript.mapLoaderMapTypes settingMapType, int[,] mapResourcesTable,
+        int settingStartingResources, int settingMapResources, int settingFormation, int settingMapSize)
+    {
+        ////////////////////////////////////
+        // define classes, constraints, areas
+        createRandomMapClasses();
+
+        //Make the constraints
+        createMapConstraints(5f, cAvoidHillDist, 10f,
+                                cBigForestVsBigForestDist, 70f, 60f, 10f, 30f, 40f,
+                                60f, cFishVsFishDist, 0.0f, 30f,
+                                cForestVsForestDist, 75f, 30f, 10f,
+                                cPredatorVsPredatorDist, 5f, 2f, 75f, settingMapSize);
+
+        List<Constraint> forestConstraints = new List<Constraint>
+            {mAvoidAll, mForestVsForest, mForestVsResources, mForestPlayerGroupingConstraint};
+        List<Constraint> goldMineConstraints = new List<Constraint>
+            {mAvoidAll, mMinesAvoidPlayers, mGoldVsGold, mAvoidWater};
+        List<Constraint> stoneMineConstraints = new List<Constraint>
+            {mAvoidAll, mMinesAvoidPlayers, mStoneVsStone, mAvoidWater};
+        List<Constraint> huntableConstraints = new List<Constraint>
+            {mDeerVsDeer, mDeerVsGold, mDeerVsStone, mDeerVsTree, mAvoidWater, mDeerPlayerGroupingConstraint};
+        List<Constraint> predatorConstraints = new List<Constraint>
+            {mAvoidAll, mAvoidWater, mPredatorVsPredator, mPredatorVsForest, mFarPlayerConstraint};
+        List<Constraint> dangerousHerdableConstraints = new List<Constraint>
+            {mAvoidAll, mAvoidWater, mDangerousVsDangerous, mDangerousVsForest, mFarPlayerConstraint};
+        List<Constraint> mediumTreeConstraints = new List<Constraint>
+            {mAvoidAll, mAvoidWater, mMediumPlayerConstraint};
+        List<Constraint> berryConstraints = new List<Constraint>
+            {mAvoidAll, mAvoidWater, mBerryVsBerry, mBerryVsForest, mFarPlayerConstraint};
+
+        ////////////////////////////////////
+        SetStatusText("", 0.3f);
+        PlacePlayersInFormation(RMScript.ePlayerFormations.eDefaultCircleSpawn, settingMapSize);
+        placeStartingGroupings();
+        createStartingResourceConstraints(7.0f, cStartingResourcesGoldVsStone);
+        placeStartingResources(settingMapResources);
+
+        SetStatusText("", 0.4f);
+        // Open land with scattered forests, four for each player
+        createForest(forestConstraints, "forest", 4 * cNumberNonSpectatorPlayers, AreaTilesToFraction(250), AreaTilesToFraction(400),
+                        forestType, 0.6f, 0.0f, 0.0f, 1, 3, 5f, 20f, 0.3f, 4, -1f, -1f, false, 0f, false);
+        BuildAllAreas();
+
+        SetStatusText("", 0.7f);
+
+        // Each player gets the same gold, stone and huntables, the table's amounts, around his own town
+        float nearPlayerMin = XMetersToFraction(40f);
+        float nearPlayerMax = XMetersToFraction(80f);
+        for (int p = 1; p < cNumberPlayers; p++)
+        {
+            if (IsPlayerSpectator(p))
+            {
+                continue;
+            }
+            float x = PlayerLocXFraction(p);
+            float z = PlayerLocZFraction(p);
+            createGoldMine(goldMineConstraints, "GoldMine Player: " + p, mapResourcesTable[settingMapResources, 5], nearPlayerMin, nearPlayerMax, x, z, RMScript.mapMineSizes.eMaxMine);
+            createStoneMine(stoneMineConstraints, "StoneMine Player: " + p, mapResourcesTable[settingMapResources, 7], nearPlayerMin, nearPlayerMax, x, z, RMScript.mapMineSizes.eMaxMine);
+            createSkirmishHuntables(huntableConstraints, "Huntables Player: " + p, mapResourcesTable[settingMapResources, 2], suggestedHuntableNum, suggestedHuntableNum + 2, nearPlayerMax, x, z);
+        }
+
+        SetStatusText("", 0.8f);
+
+        createPredators(predatorConstraints, "predator", GetResourcePerPlayerFromTable(mapResourcesTable, settingMapResources, 3), 1, suggestedPredatorNum);
+        createDangerousOrHerdables(dangerousHerdableConstraints, "dangerous", GetResourcePerPlayerFromTable(mapResourcesTable, settingMapResources, 4));
+
+        SetStatusText("", 0.9f);
+
+        createStragglerTrees(mediumTreeConstraints, "straggler tree", GetResourcePerPlayerFromTable(mapResourcesTable, settingMapResources, 0));
+        createBerryTrees(berryConstraints, "BerryBush", GetResourcePerPlayerFromTable(mapResourcesTable, settingMapResources, 1), 4);
+
+        // Nuggets: Easy Medium Hard Moose
+        GenerateNuggets("Standard", mClassPlayer, mQuestTargetClass, mClassCliff, true);
+
+        Info("Finished generating Equal Footing Map");
+    }
+    #endregion
+
     #region THE BLACK FOREST
+
+    void setBlackForestMapSizeArray(int maxTeam)
+    {
+        float teamScale = 1f;
+        switch (maxTeam)
+        {
+            case 1:
+                teamScale = blackForestMapSizeScaleTeamOfOne;
+                break;
+            case 2:
+                teamScale = blackForestMapSizeScaleTeamOfTwo;
+                break;
+            case 3:
+                teamScale = blackForestMapSizeScaleTeamOfThree;
+                break;
+            case 4:
+                teamScale = blackForestMapSizeScaleTeamOfFour;
+                break;
+        }
+
+        mapSizeArray = new int[] { 
+            (int)(blackForestMapSizeBaseSmall*teamScale), (int)(blackForestMapSizeBaseMedium*teamScale), 
+            (int)(blackForestMapSizeBaseLarge*teamScale), (int)(blackForestMapSizeBaseHuge*teamScale) };
+    }
+
+    void setBlackForestMapTerrain()
+    {
+        GetRandomTerrain(true, null);
+
+        SetMapElevationParameters(ElevationType.ELEVATION_HILLS, 0.01f, 7, 0.5f, 8.0f);
+        InitializeAsLandWithMix(baseMix, 5f, 0.0f);
+
+        // Force tree types in the terrain build to avoid seeing snow if not desired
+        SetMapType("grass");
+        SetMapType("land");
+    }
 
     private void createBlackForestMapShort(RMScript.mapLoaderMapTypes settingMapType, int[,] mapResourcesTable,
         int settingStartingResources, int settingMapResources, int settingFormation, int settingMapSize)
@@ -461,6 +614,47 @@ public partial class RMScript : RandomMap
         createStartingResourceConstraints(7.0f, cStartingResourcesGoldVsStone);
     }
 
+    void createShelteredPassMapShort(RMScript.mapLoaderMapTypes settingMapType, int[,] mapResourcesTable,
+        int settingStartingResources, int settingMapResources, int settingFormation, int settingMapSize, RMScript.mapLoaderGameModeTypes gameMode)
+    {
+        ////////////////////////////////////
+        // define classes, constraints, areas
+        createRandomMapClasses();
+
+        //Make the constraints
+        createMapConstraints(5f, cAvoidHillDist, 10f,
+                                cBigForestVsBigForestDist, 70f, 60f, 10f, 30f, 40f,
+                                60f, cFishVsFishDist, 0.0f, 30f,
+                                cForestVsForestDist, 75f, 30f, 10f,
+                                cPredatorVsPredatorDist, 5f, 5f, 75f, settingMapSize);
+
+        List<Constraint> forestConstraints = new List<Constraint>
+            {mAvoidAll, mForestAvoidCliff, mForestVsForest, mForestVsResources, mForestPlayerGroupingConstraint};
+
+        ////////////////////////////////////
+        SetStatusText("", 0.3f);
+        placeMapPlayersShelteredPass(settingFormation, settingMapSize, gameMode);
+        placeStartingResources(settingMapResources);
+
+        SetStatusText("", 0.4f);
+        // Cliffs run in from the west and east edges across the middle, between the northern and
+        // southern teams, and shelter the pass that stays open in the centre
+        createCliffAlongSegment("west cliff", 0.0f, 0.5f, 0.35f, 0.5f, 0.025f, 8f);
+        createCliffAlongSegment("east cliff", 0.65f, 0.5f, 1.0f, 0.5f, 0.025f, 8f);
+
+        createForest(forestConstraints, "forest", 3 * cNumberNonSpectatorPlayers, AreaTilesToFraction(250), AreaTilesToFraction(400),
+                        forestType, 0.6f, 0.0f, 0.0f, 1, 3, 5f, 20f, 0.3f, 4, -1f, -1f, false, 0f, false);
+        BuildAllAreas();
+
+        SetStatusText("", 0.7f);
+        placeQuadrantResources(mapResourcesTable, settingMapResources);
+
+        // Nuggets: Easy Medium Hard Moose
+        GenerateNuggets("Standard", mClassPlayer, mQuestTargetClass, mClassCliff, true);
+
+        Info("Finished generating Sheltered Pass Map");
+    }
+
     void setShelteredPassMapTerrain()
     {
         GetRandomTerrain(true, null);
@@ -473,6 +667,101 @@ public partial class RMScript : RandomMap
         SetMapType("land");
     }
 
+    #endregion
+
+    #region MOUNTAIN CROSSING
+
+    void setXMountainMapSizeArray(int maxTeam)
+    {
+        float teamScale = 1f;
+        switch (maxTeam)
+        {
+            case 1:
+                teamScale = xMountainMapSizeScaleTeamOfOne;
+                break;
+            case 2:
+                teamScale = xMountainMapSizeScaleTeamOfTwo;
+                break;
+            case 3:
+                teamScale = xMountainMapSizeScaleTeamOfThree;
+                break;
+            case 4:
+                teamScale = xMountainMapSizeScaleTeamOfFour;
+                break;
+        }
+
+        mapSizeArray = new int[] { 
+            (int)(xMountainMapSizeBaseSmall*teamScale), (int)(xMountainMapSizeBaseMedium*teamScale), 
+            (int)(xMountainMapSizeBaseLarge*teamScale), (int)(xMountainMapSizeBaseHuge*teamScale) };
+    }
+
+    void setXMountainMapTerrain()
+    {
+        GetRandomTerrain(true, null);
+
+        SetMapElevationParameters(ElevationType.ELEVATION_HILLS, 0.01f, 7, 0.5f, 8.0f);
+        InitializeAsLandWithMix(baseMix, 6f, 0.0f);
+
+        // Force tree types in the terrain build to avoid seeing snow if not desired
+        SetMapType("grass");
+        SetMapType("land");
+    }
+
+    void createXMountainMap(RMScript.mapLoaderMapTypes settingMapType, int[,] mapResourcesTable,
+        int settingStartingResources, int settingMapResources, int settingFormation, int settingMapSize, RMScript.mapLoaderGameModeTypes gameMode)
+    {
+        ////////////////////////////////////
+        // define classes, constraints, areas
+        createRandomMapClasses();
+
+        //Make the constraints
+        createMapConstraints(5f, cAvoidHillDist, 10f,
+                                cBigForestVsBigForestDist, 70f, 60f, 10f, 30f, 40f,
+                                60f, cFishVsFishDist, 0.0f, 30f,
+                                cForestVsForestDist, 75f, 30f, 10f,
+                                cPredatorVsPredatorDist, 5f, 5f, 75f, settingMapSize);
+
+        List<Constraint> forestConstraints = new List<Constraint>
+            {mAvoidAll, mAvoidCliff, mForestAvoidWater, mForestVsForest, mForestVsResources, mForestPlayerGroupingConstraint};
+        List<Constraint> pondConstraints = new List<Constraint>
+            {mAvoidCliff, mLakeVsLake, mPlayerConstraint};
+        List<Constraint> fishConstraints = new List<Constraint>
+            {mFishVsFish, mFishNearShore, mAvoidLand};
+
+        ////////////////////////////////////
+        SetStatusText("", 0.3f);
+        PlacePlayersInFormation(RMScript.ePlayerFormations.eDefaultCircleSpawn, settingMapSize);
+        placeStartingGroupings();
+        createStartingResourceConstraints(7.0f, cStartingResourcesGoldVsStone);
+        placeStartingResources(settingMapResources);
+
+        SetStatusText("", 0.4f);
+        // Mountains cross the middle of the map in an X, inside the players' ring; each arm stops short
+        // of the centre and of the ring, so the centre and the ends are the passes
+        for (int arm = 0; arm < 4; arm++)
+        {
+            float xDir = arm % 2 == 0 ? -1f : 1f;
+            float zDir = arm < 2 ? -1f : 1f;
+            createCliffAlongSegment("mountain" + arm, 0.5f + 0.07f * xDir, 0.5f + 0.07f * zDir, 0.5f + 0.21f * xDir, 0.5f + 0.21f * zDir, 0.015f, 10f);
+        }
+
+        // Column 10 of the table: the ponds, per player, that hold the fish
+        createWaterType(pondConstraints, "pond", GetResourcePerPlayerFromTable(mapResourcesTable, settingMapResources, 10), AreaTilesToFraction(150),
+                            AreaTilesToFraction(250), waterType, 0.0f, 1, 2, 5.0f, 10.0f, 0.5f, 10);
+
+        createForest(forestConstraints, "forest", 3 * cNumberNonSpectatorPlayers, AreaTilesToFraction(250), AreaTilesToFraction(350),
+                        forestType, 0.6f, 0.0f, 0.0f, 1, 3, 5f, 20f, 0.3f, 4, -1f, -1f, false, 0f, false);
+        BuildAllAreas();
+
+        SetStatusText("", 0.7f);
+        placeQuadrantResources(mapResourcesTable, settingMapResources);
+        createShoreFish(fishConstraints, "shore fish", GetResourcePerPlayerFromTable(mapResourcesTable, settingMapResources, 9));
+
+        // Nuggets: Easy Medium Hard Moose
+        GenerateNuggets("Standard", mClassPlayer, mQuestTargetClass, mClassCliff, true);
+
+        Info("Finished generating Mountain Crossing Map");
+    }
     #endregion
 
 }
