@@ -11,38 +11,14 @@ public partial class RMScript : RandomMap
 
     void setBaselineMapSizeArray(int maxTeam)
     {
-        float teamScale = 1f;
-        switch (maxTeam)
-        {
-            case 1:
-                teamScale = baselineMapSizeScaleTeamOfOne;
-                break;
-            case 2:
-                teamScale = baselineMapSizeScaleTeamOfTwo;
-                break;
-            case 3:
-                teamScale = baselineMapSizeScaleTeamOfThree;
-                break;
-            case 4:
-                teamScale = baselineMapSizeScaleTeamOfFour;
-                break;
-        }
-
-        mapSizeArray = new int[] { 
-            (int)(baselineMapSizeBaseSmall*teamScale), (int)(baselineMapSizeBaseMedium*teamScale), 
-            (int)(baselineMapSizeBaseLarge*teamScale), (int)(baselineMapSizeBaseHuge*teamScale) };
+        setMapSizeArray(maxTeam, baselineMapSizeBaseSmall, baselineMapSizeBaseMedium, baselineMapSizeBaseLarge, baselineMapSizeBaseHuge,
+            baselineMapSizeScaleTeamOfOne, baselineMapSizeScaleTeamOfTwo, baselineMapSizeScaleTeamOfThree, baselineMapSizeScaleTeamOfFour);
     }
 
     void setBaselineMapTerrain()
     {
-        GetRandomTerrain(true, null);
-
-        SetMapElevationParameters(ElevationType.ELEVATION_HILLS, 0.01f, 7, 0.5f, 8.0f);
-        InitializeAsLandWithMix(baseMix, 5f, 0.0f);
-
-        // Force tree types in the terrain build to avoid seeing snow if not desired
-        SetMapType("grass");
-        SetMapType("land");
+        // Any terrain on rolling hills, as Sheltered Pass
+        setShelteredPassMapTerrain();
     }
 
     void createBaselineMapShort(RMScript.mapLoaderMapTypes settingMapType, int[,] mapResourcesTable,
@@ -128,38 +104,14 @@ public partial class RMScript : RandomMap
 
     void setBlackForestMapSizeArray(int maxTeam)
     {
-        float teamScale = 1f;
-        switch (maxTeam)
-        {
-            case 1:
-                teamScale = blackForestMapSizeScaleTeamOfOne;
-                break;
-            case 2:
-                teamScale = blackForestMapSizeScaleTeamOfTwo;
-                break;
-            case 3:
-                teamScale = blackForestMapSizeScaleTeamOfThree;
-                break;
-            case 4:
-                teamScale = blackForestMapSizeScaleTeamOfFour;
-                break;
-        }
-
-        mapSizeArray = new int[] { 
-            (int)(blackForestMapSizeBaseSmall*teamScale), (int)(blackForestMapSizeBaseMedium*teamScale), 
-            (int)(blackForestMapSizeBaseLarge*teamScale), (int)(blackForestMapSizeBaseHuge*teamScale) };
+        setMapSizeArray(maxTeam, blackForestMapSizeBaseSmall, blackForestMapSizeBaseMedium, blackForestMapSizeBaseLarge, blackForestMapSizeBaseHuge,
+            blackForestMapSizeScaleTeamOfOne, blackForestMapSizeScaleTeamOfTwo, blackForestMapSizeScaleTeamOfThree, blackForestMapSizeScaleTeamOfFour);
     }
 
     void setBlackForestMapTerrain()
     {
-        GetRandomTerrain(true, null);
-
-        SetMapElevationParameters(ElevationType.ELEVATION_HILLS, 0.01f, 7, 0.5f, 8.0f);
-        InitializeAsLandWithMix(baseMix, 5f, 0.0f);
-
-        // Force tree types in the terrain build to avoid seeing snow if not desired
-        SetMapType("grass");
-        SetMapType("land");
+        // Any terrain on rolling hills, as Sheltered Pass
+        setShelteredPassMapTerrain();
     }
 
     private void createBlackForestMapShort(RMScript.mapLoaderMapTypes settingMapType, int[,] mapResourcesTable,
@@ -673,26 +625,8 @@ public partial class RMScript : RandomMap
 
     void setXMountainMapSizeArray(int maxTeam)
     {
-        float teamScale = 1f;
-        switch (maxTeam)
-        {
-            case 1:
-                teamScale = xMountainMapSizeScaleTeamOfOne;
-                break;
-            case 2:
-                teamScale = xMountainMapSizeScaleTeamOfTwo;
-                break;
-            case 3:
-                teamScale = xMountainMapSizeScaleTeamOfThree;
-                break;
-            case 4:
-                teamScale = xMountainMapSizeScaleTeamOfFour;
-                break;
-        }
-
-        mapSizeArray = new int[] { 
-            (int)(xMountainMapSizeBaseSmall*teamScale), (int)(xMountainMapSizeBaseMedium*teamScale), 
-            (int)(xMountainMapSizeBaseLarge*teamScale), (int)(xMountainMapSizeBaseHuge*teamScale) };
+        setMapSizeArray(maxTeam, xMountainMapSizeBaseSmall, xMountainMapSizeBaseMedium, xMountainMapSizeBaseLarge, xMountainMapSizeBaseHuge,
+            xMountainMapSizeScaleTeamOfOne, xMountainMapSizeScaleTeamOfTwo, xMountainMapSizeScaleTeamOfThree, xMountainMapSizeScaleTeamOfFour);
     }
 
     void setXMountainMapTerrain()

@@ -141,6 +141,34 @@ public partial class RMScript : RandomMap
         new int[] { 2380, 2381, 2382, 2383 }
     };
 
+    /// <summary>
+    /// The map's sizes, small to huge, from its base sizes scaled for the largest team, as Arabia's.
+    /// </summary>
+    void setMapSizeArray(int maxTeam, int baseSmall, int baseMedium, int baseLarge, int baseHuge,
+        float scaleTeamOfOne, float scaleTeamOfTwo, float scaleTeamOfThree, float scaleTeamOfFour)
+    {
+        float teamScale = 1f;
+        switch (maxTeam)
+        {
+            case 1:
+                teamScale = scaleTeamOfOne;
+                break;
+            case 2:
+                teamScale = scaleTeamOfTwo;
+                break;
+            case 3:
+                teamScale = scaleTeamOfThree;
+                break;
+            case 4:
+                teamScale = scaleTeamOfFour;
+                break;
+        }
+
+        mapSizeArray = new int[] {
+            (int)(baseSmall*teamScale), (int)(baseMedium*teamScale),
+            (int)(baseLarge*teamScale), (int)(baseHuge*teamScale) };
+    }
+
     void createRandomMapClasses()
     {
         mClassPlayer = new Class("player");
