@@ -12,11 +12,11 @@ public class MapTests
     static readonly int[] variantSeeds = { 14, 1, 9, 2, 4 };
 
     /// <summary>Starts a game as the example does and runs Main().</summary>
-    static void run(int variant, int players, int level = 20, int civ = 0, bool repeatable = true, string questArea = "Player1")
+    static void run(int variant, int players, int level = 20, int civ = 0, bool repeatable = true, string questArea = "Player1", int spectator = 0)
     {
         RandomMap.StartGame(variantSeeds[variant], Enumerable.Range(1, players).Select(p => new Player
         {
-            Team = (p - 1) % 2, Human = p == 1, Civ = p == 1 ? civ : 0, Level = p == 1 ? level : 20
+            Team = (p - 1) % 2, Human = p == 1, Civ = p == 1 ? civ : 0, Level = p == 1 ? level : 20, Spectator = p == spectator
         }));
         RandomMap.VariableSet("questID", 42);
         RandomMap.VariableSet("secondaryObjectiveName", "armory");
@@ -102,6 +102,16 @@ public class MapTests
         Assert.Equal(2, RandomMap.Variables["GT_PlayerTier"]);
         Trigger tier = Assert.Single(RandomMap.Triggers, t => t.Name.StartsWith("GT_"));
         Assert.Equal(new object[] { 225f, 0.27f, 0.27f }, tier.Effects.Single().Args);
+    }
+
+    [Fact]
+    public void PlayerAreasKeepThePlayersNumberPastASpectator()
+    {
+        run(1, 3, spectator: 2);
+
+        Assert.Equal(new[] { ("Player1", 1), ("Player3", 3) }, built("player").Select(a => (a.Name, a.Player)));
+        Assert.Contains(RandomMap.Placements, p => p.What.Name == "Player3 starting units" && p.Area.Name == "Player3");
+        Assert.Contains("Finished generating Black Forest Map", RandomMap.InfoLines);
     }
 
     [Fact]

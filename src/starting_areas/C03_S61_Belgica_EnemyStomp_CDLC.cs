@@ -360,7 +360,7 @@ void CreatePlayerAreas(Class playerAreaClass, int tiles, bool debug, bool ignore
            continue;
          }
          
-         Area area = new Area("Player" + playerBlobCounter);
+         Area area = new Area("Player" + i);
          playerBlobCounter++;
          area.SetAsPlayersArea(i);
          area.SetSize(playerAreaFraction, playerAreaFraction);
