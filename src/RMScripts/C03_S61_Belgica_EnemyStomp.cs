@@ -227,7 +227,7 @@ public partial class RMScript: RandomMap {
 
     public override void Main()
     {
-        RMScript.mapLoaderGameModeTypes v_mapLoaderVar_GameMode = RMScript.mapLoaderGameModeTypes.eSkirmishHall;
+        RMScript.mapLoaderGameModeTypes gameMode = RMScript.mapLoaderGameModeTypes.eSkirmishHall;
         this.isMapSkirmish = true;
 
         int numberRandomMaps = 5;
@@ -235,33 +235,33 @@ public partial class RMScript: RandomMap {
         {
             case 0:
                 this.setBaselineMapSizeArray(base.cNumberNonSpectatorPlayers / 2);
-                RandomMap.SetMapSize((float)this.mapSizeArray[1], (float)this.mapSizeArray[1]);
+                RandomMap.SetMapSize(this.mapSizeArray[1], this.mapSizeArray[1]);
                 this.setBaselineMapTerrain();
                 this.createBaselineMapShort(RMScript.mapLoaderMapTypes.eEqualFootingMapType, this.baselineMapResourcesTable, 1, 1, 0, 1);
                 break;
             case 1:
                 this.setBlackForestMapSizeArray(base.cNumberNonSpectatorPlayers / 2);
-                RandomMap.SetMapSize((float)this.mapSizeArray[1], (float)this.mapSizeArray[1]);
+                RandomMap.SetMapSize(this.mapSizeArray[1], this.mapSizeArray[1]);
                 this.setBlackForestMapTerrain();
                 this.createBlackForestMapShort(RMScript.mapLoaderMapTypes.eBlackForestMapType, this.blackForestMapResourcesTable, 1, 1, 0, 1);
                 break;
             case 2:
                 this.setArabiaMapSizeArray(base.cNumberNonSpectatorPlayers / 2);
-                RandomMap.SetMapSize((float)this.mapSizeArray[1], (float)this.mapSizeArray[1]);
+                RandomMap.SetMapSize(this.mapSizeArray[1], this.mapSizeArray[1]);
                 this.setArabiaMapTerrain();
-                this.createArabiaMapShort(RMScript.mapLoaderMapTypes.eArabiaMapType, this.arabiaMapResourcesTable, 1, 1, 0, 1, v_mapLoaderVar_GameMode);
+                this.createArabiaMapShort(RMScript.mapLoaderMapTypes.eArabiaMapType, this.arabiaMapResourcesTable, 1, 1, 0, 1, gameMode);
                 break;
             case 3:
                 this.setShelteredPassMapSizeArray(base.cNumberNonSpectatorPlayers / 2);
-                RandomMap.SetMapSize((float)this.mapSizeArray[1], (float)this.mapSizeArray[1]);
+                RandomMap.SetMapSize(this.mapSizeArray[1], this.mapSizeArray[1]);
                 this.setShelteredPassMapTerrain();
-                this.createShelteredPassMapShort(RMScript.mapLoaderMapTypes.eShelteredPassMapType, this.shelteredPassMapResourcesTable, 1, 1, 0, 1, v_mapLoaderVar_GameMode);
+                this.createShelteredPassMapShort(RMScript.mapLoaderMapTypes.eShelteredPassMapType, this.shelteredPassMapResourcesTable, 1, 1, 0, 1, gameMode);
                 break;
-            case(4):
+            case 4:
                 this.setXMountainMapSizeArray(base.cNumberNonSpectatorPlayers / 2);
-                RandomMap.SetMapSize((float)this.mapSizeArray[1], (float)this.mapSizeArray[1]);
+                RandomMap.SetMapSize(this.mapSizeArray[1], this.mapSizeArray[1]);
                 this.setXMountainMapTerrain();
-                this.createXMountainMap(RMScript.mapLoaderMapTypes.eMountainCrossingMapType, this.xMountainMapResourcesTable, 1, 1, 0, 1, v_mapLoaderVar_GameMode);
+                this.createXMountainMap(RMScript.mapLoaderMapTypes.eMountainCrossingMapType, this.xMountainMapResourcesTable, 1, 1, 0, 1, gameMode);
                 break;
             default:
                 break;
