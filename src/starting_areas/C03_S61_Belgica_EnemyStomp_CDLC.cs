@@ -232,11 +232,7 @@ const float cVeryLowFoodCount = 50.0f;
         continue;
 
       // Find the player to place it for
-      int player = ExternObjGetTeam(externObj);
-      if (player < 0)
-        continue;
-
-      int playerID = player;
+      int playerID = ExternObjGetTeam(externObj);
       if (playerID < 0)
         continue;
 
@@ -347,7 +343,6 @@ const float cVeryLowFoodCount = 50.0f;
    
 void CreatePlayerAreas(Class playerAreaClass, int tiles, bool debug, bool ignoreAI)
    {
-      int playerBlobCounter = 1;
       float playerAreaFraction = AreaTilesToFraction(tiles);
       for (int i=1; i < cNumberPlayers; i++)
       {
@@ -361,7 +356,6 @@ void CreatePlayerAreas(Class playerAreaClass, int tiles, bool debug, bool ignore
          }
          
          Area area = new Area("Player" + i);
-         playerBlobCounter++;
          area.SetAsPlayersArea(i);
          area.SetSize(playerAreaFraction, playerAreaFraction);
          area.AddToClass(playerAreaClass);
