@@ -412,7 +412,6 @@ public partial class RMScript : RandomMap
                                30f, 100f, 30f, 10f,
                                cPredatorVsPredatorDist, 5f, cCliffVsCliffDist, 75f, settingMapSize);
 
-        List<Constraint> forestConstraints = new List<Constraint> { mCliffPlayerGroupingConstraint };
         List<Constraint> otherForests = new List<Constraint> { mForestVsForest, mForestPlayerGroupingConstraint };
         List<Constraint> oasisConstraints = new List<Constraint> { };
 
@@ -446,12 +445,6 @@ public partial class RMScript : RandomMap
         placeStartingResources(settingMapResources);
 
         SetStatusText("", 0.4f);
-        InfluenceSegment inflPiece1 = new InfluenceSegment(0.35f, 0f, 0.35f, 1f);
-        InfluenceSegment inflPiece2 = new InfluenceSegment(0.65f, 0f, 0.65f, 1f);
-        List<InfluenceSegment> InflPieces = new List<InfluenceSegment>();
-        InflPieces.Add(inflPiece1);
-        InflPieces.Add(inflPiece2);
-
         createArabiaBigCliff();
         otherForests.Add(mInsideCanyon);
         otherForests.Add(arabiaRampConstraint);
