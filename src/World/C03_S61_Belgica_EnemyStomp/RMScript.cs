@@ -56,7 +56,7 @@ public partial class RMScript : RandomMap
         SetStatusText("", 0.3f);
         PlacePlayersInFormation(RMScript.ePlayerFormations.eDefaultCircleSpawn, settingMapSize);
         placeStartingGroupings();
-        createStartingResourceConstraints(7.0f, cStartingResourcesGoldVsStone);
+        createStartingResourceConstraints(cStartingResourcesAvoidAll, cStartingResourcesGoldVsStone);
         placeStartingResources(settingMapResources);
 
         SetStatusText("", 0.4f);
@@ -156,7 +156,7 @@ public partial class RMScript : RandomMap
         SetStatusText("", 0.3f);
         PlacePlayersInFormation(RMScript.ePlayerFormations.eDefaultCircleSpawn, settingMapSize);
         placeStartingGroupings();
-        createStartingResourceConstraints(7.0f, cStartingResourcesGoldVsStone);
+        createStartingResourceConstraints(cStartingResourcesAvoidAll, cStartingResourcesGoldVsStone);
         placeStartingResources(settingMapResources);
 
         SetStatusText("", 0.4f);
@@ -350,7 +350,7 @@ public partial class RMScript : RandomMap
         }
 
         placeStartingGroupings();
-        createStartingResourceConstraints(7.0f, cStartingResourcesGoldVsStone);
+        createStartingResourceConstraints(cStartingResourcesAvoidAll, cStartingResourcesGoldVsStone);
     }
 
     void createArabiaBigCliff()
@@ -556,7 +556,7 @@ public partial class RMScript : RandomMap
         }
         
         placeStartingGroupings();
-        createStartingResourceConstraints(7.0f, cStartingResourcesGoldVsStone);
+        createStartingResourceConstraints(cStartingResourcesAvoidAll, cStartingResourcesGoldVsStone);
     }
 
     void createShelteredPassMapShort(RMScript.mapLoaderMapTypes settingMapType, int[,] mapResourcesTable,
@@ -659,7 +659,7 @@ public partial class RMScript : RandomMap
         SetStatusText("", 0.3f);
         PlacePlayersInFormation(RMScript.ePlayerFormations.eDefaultCircleSpawn, settingMapSize);
         placeStartingGroupings();
-        createStartingResourceConstraints(7.0f, cStartingResourcesGoldVsStone);
+        createStartingResourceConstraints(cStartingResourcesAvoidAll, cStartingResourcesGoldVsStone);
         placeStartingResources(settingMapResources);
 
         SetStatusText("", 0.4f);
