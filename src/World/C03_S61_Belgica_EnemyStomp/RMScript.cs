@@ -161,14 +161,14 @@ public partial class RMScript : RandomMap
 
         SetStatusText("", 0.4f);
         //Players
-        int tN;
+        int maxTeamSize;
         if (GetFirstPlayerOnTeam(1) == -1)
         {
-            tN = GetNumberPlayersOnTeam(0);
+            maxTeamSize = GetNumberPlayersOnTeam(0);
         }
         else
         {
-            tN = Math.Max(GetNumberPlayersOnTeam(0), GetNumberPlayersOnTeam(1));
+            maxTeamSize = Math.Max(GetNumberPlayersOnTeam(0), GetNumberPlayersOnTeam(1));
         }
 
         int numForest = 0;
@@ -177,22 +177,22 @@ public partial class RMScript : RandomMap
         switch (settingMapSize) // small, medium, large, giant
         {
             case 0:
-                numForest = 8 + (tN * 2);
+                numForest = 8 + (maxTeamSize * 2);
                 forestTileTarget = 1200;
                 stragglerCount = 10;
                 break;
             case 1:
-                numForest = 10 + (tN * 3);
+                numForest = 10 + (maxTeamSize * 3);
                 forestTileTarget = 1500;
                 stragglerCount = 15;
                 break;
             case 2:
-                numForest = 14 + (tN * 3);
+                numForest = 14 + (maxTeamSize * 3);
                 forestTileTarget = 1600;
                 stragglerCount = 20;
                 break;
             case 3:
-                numForest = 18 + (tN * 3);
+                numForest = 18 + (maxTeamSize * 3);
                 forestTileTarget = 1800;
                 stragglerCount = 25;
                 break;
